@@ -204,7 +204,7 @@ namespace Cyvatix.StoreCore
         private void OnRestore(object sender, ResultEventArgs e)
         {
             var senderAsStore = sender as IStore;
-            if (!(sender is IStore))
+            if (senderAsStore == null)
                 throw new TypeNotExpectedException(
                     string.Format("Expected type: '{0}', sender type: '{1}'.", typeof(IStore).FullName,
                         sender.GetType().FullName));
@@ -221,7 +221,7 @@ namespace Cyvatix.StoreCore
         private void OnProductsResponse(object sender, StoreResponceProductsEventArgs e)
         {
             var senderAsStore = sender as IStore;
-            if (!(sender is IStore))
+            if (senderAsStore == null)
                 throw new TypeNotExpectedException(
                     string.Format("Expected type: '{0}', sender type: '{1}'.", typeof(IStore).FullName,
                         sender.GetType().FullName));
@@ -235,7 +235,7 @@ namespace Cyvatix.StoreCore
         private void OnConnectResult(object sender, ResultEventArgs e)
         {
             var senderAsConnectable = sender as IConnection;
-            if (!(sender is IConnection))
+            if (senderAsConnectable == null)
                 throw new TypeNotExpectedException(
                     string.Format("Expected type: '{0}', sender type: '{1}'.", typeof(IConnection).FullName,
                         sender.GetType().FullName));
